@@ -1,0 +1,4 @@
+namespace ActionpointUpdate
+{
+    public enum AutoUpdateCheckIntervals { EVERYDAY, EVERYOTHERDAY, EVERYWEEK, EVERYOTHERWEEK, EVERYMONTH, NEVER };
+}
