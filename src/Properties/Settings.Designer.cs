@@ -34,5 +34,14 @@ namespace ActionpointUpdate.Properties {
                 this["CheckForUpdatesInterval"] = value;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:8000/Updates.xml")]
+        public string UpdateXmlPath {
+            get {
+                return ((string)(this["UpdateXmlPath"]));
+            }
+        }
     }
 }

@@ -1,0 +1,8 @@
+using System.Configuration;
+
+namespace ActionpointUpdate.Properties
+{
+    public class ActionpointSettingsProvider : LocalFileSettingsProvider
+    {
+    }
+}
