@@ -204,14 +204,15 @@ namespace ActionpointUpdate
                             "Would you like to update now?", MessageBoxButtons.OKCancel))
                     {
                         string firmwarePath = DownloadFirmwareFile(tabletURL);
-                        if (firmwarePath.Length == 0)
-                            return;
-                        FirmwareUpdater.UpdateTablet(firmwarePath);
-                        try
+                        if (firmwarePath.Length > 0)
                         {
-                            File.Delete(firmwarePath);
+                            FirmwareUpdater.UpdateTablet(firmwarePath);
+                            try
+                            {
+                                File.Delete(firmwarePath);
+                            }
+                            catch (Exception) { }
                         }
-                        catch (Exception) { }
                     }
                 }
 
@@ -247,9 +248,9 @@ namespace ActionpointUpdate
                 dlg.Updater = this;
 				dlg.DownloadFirmwareURL = url;
                 var dlgResult = dlg.ShowDialog();
+                this.UpdatePackageURLs = saveURLs;
                 if (dlgResult == System.Windows.Forms.DialogResult.Cancel)
                     return String.Empty;
-                this.UpdatePackageURLs = saveURLs;
 
                 // Get the newly downladed Firmware file and install it ...
                 string tempPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
@@ -290,10 +291,10 @@ namespace ActionpointUpdate
             foreach (string file in fwFiles)
             {
                 string fileLanguage = GetFirmwareFileLanguage(file);
-                if (fileLanguage == language)
+                if (fileLanguage == language &&
+                    (newestFWFile == null || GetFirmwareFileVersion(file) > GetFirmwareFileVersion(newestFWFile)))
                 {
                     newestFWFile = file;
-                    break;
                 }
             }
             return newestFWFile;
@@ -323,9 +324,11 @@ namespace ActionpointUpdate
             string[] parts = firmwareName.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
             StringBuilder verString = new StringBuilder();
             int i;
+            int count = 0;
             foreach (string part in parts)
             {
-                if (int.TryParse(part, out i))
+                // A Version holds four numbers at most; the date of the long form is left out.
+                if (int.TryParse(part, out i) && count++ < 4)
                 {
                     if (verString.Length > 0)
                     {

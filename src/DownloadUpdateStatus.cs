@@ -188,8 +188,8 @@ namespace ActionpointUpdate
                     }
                     catch (Exception exc)
                     {
-                        // ignore errors, should be handled in the digital package manager
-                        downloadComplete = true;
+                        // a download that can't start fails as one that ends with an error
+                        cancelled = true;
                         Trace.WriteLine(exc.ToString());
                     }
 
@@ -366,10 +366,10 @@ namespace ActionpointUpdate
             foreach (string s in fwFiles)
             {
                 string l = GetFirmwareFileLanguage(s);
-                if (l == language)
+                if (l == language &&
+                    (packageFile == null || GetFirmwareFileVersion(s) > GetFirmwareFileVersion(packageFile)))
                 {
                     packageFile = s;
-                    break;
                 }
             }
             return packageFile;
@@ -399,10 +399,12 @@ namespace ActionpointUpdate
             string[] filenameParts = firmwareName.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
             StringBuilder sb = new StringBuilder();
             int tmp;
+            int count = 0;
 
             foreach (string s in filenameParts)
             {
-                if (Int32.TryParse(s, out tmp) == true)
+                // A Version holds four numbers at most; the date of the long form is left out.
+                if (Int32.TryParse(s, out tmp) == true && count++ < 4)
                 {
                     // sernum cannot be snipped
                     if (sb.Length > 0)
@@ -529,7 +531,9 @@ namespace ActionpointUpdate
         {
             if (workerThread != null)
             {
-                workerThread.Join();
+                // keep handling the worker's Invoke calls while waiting for it to end
+                while (!workerThread.Join(100))
+                    Application.DoEvents();
             }
             this.Close();
         }

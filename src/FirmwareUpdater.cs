@@ -17,6 +17,7 @@ namespace ActionpointUpdate
             p.StartInfo = psi;
             p.Start();
             p.WaitForExit();
+            p.Dispose();
         }
         public static void UpdateHost(string S19FilePath)
         {
@@ -29,6 +30,7 @@ namespace ActionpointUpdate
             p.StartInfo = psi;
             p.Start();
             p.WaitForExit();
+            p.Dispose();
         }
     }
 }

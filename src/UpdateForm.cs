@@ -79,6 +79,7 @@ namespace ActionpointUpdate
 					p.Start();
 					p.WaitForInputIdle();
 					p.WaitForExit();
+					p.Dispose();
 					int i = 0;
 					bool bActionPointGUIActive = true;
 					bool bTimeExit = false;
@@ -97,6 +98,8 @@ namespace ActionpointUpdate
 									break;
 								}
 							}
+							foreach (Process proc in processlist)
+								proc.Dispose();
 						}
 
 						if (i > 20) bActionPointGUIActive = false;
@@ -137,6 +140,8 @@ namespace ActionpointUpdate
 				{
 					Trace.WriteLine(ex.ToString());
 					MessageBox.Show(ex.ToString());
+					bCancel = true;
+					bCompleted = true;
 
 				}
 			}
@@ -175,6 +180,8 @@ namespace ActionpointUpdate
         {
             if (bClose)
             {
+                timer.Dispose();
+                client.Dispose();
                 Close();
             }
         }

@@ -44,6 +44,36 @@ namespace ActionpointUpdate.Tests
         }
 
         [Fact]
+        public void CancelDuringTheFinalPauseClosesTheDialog()
+        {
+            string patch = TestFiles.Url(TestFiles.Zip(Path.Combine(TestFiles.NewFolder(), "Patch1.zip"), "a.txt"));
+            ConnectUpdateManager updater = new ConnectUpdateManager(new StringReader(TestFiles.Manifest(patch, patch)), "1.0.0");
+            // On a thread of its own, so that a dialog that never closes fails the test instead of hanging it.
+            Thread ui = new Thread(() =>
+            {
+                using (DownloadUpdateStatus dialog = new DownloadUpdateStatus { Updater = updater })
+                using (System.Windows.Forms.Timer watch = new System.Windows.Forms.Timer { Interval = 50 })
+                {
+                    watch.Tick += (sender, e) =>
+                    {
+                        if (dialog.Controls["lblStatus"].Text == "Finished!")
+                        {
+                            watch.Stop();
+                            ((Button)dialog.Controls["btnCancel"]).PerformClick();
+                        }
+                    };
+                    watch.Start();
+                    dialog.ShowDialog();
+                }
+            });
+            ui.IsBackground = true;
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+
+            Assert.True(ui.Join(20000), "the dialog did not close");
+        }
+
+        [Fact]
         public void CopyDirectoryContentsCopiesATreeOverTheTarget()
         {
             string source = TestFiles.NewFolder();

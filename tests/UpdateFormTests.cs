@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using Xunit;
@@ -33,6 +35,21 @@ namespace ActionpointUpdate.Tests
             Assert.True(File.Exists(Path.Combine(work, "sub", "b.txt")));
             Assert.False(File.Exists(Path.Combine(folder, "x.txt")));
             Assert.False(File.Exists(download.DownloadPath));
+        }
+
+        [Fact]
+        public void AFailedDownloadIsShownAndEndsTheRunWithoutTheCompleteMessage()
+        {
+            string folder = TestFiles.NewFolder();
+            DownloadList download = new DownloadList { AppFileURL = TestFiles.Url(Path.Combine(folder, "Missing.zip")), DownloadPath = Path.Combine(folder, "download.zip") };
+
+            using (DialogAnswerer answerer = new DialogAnswerer("OK", 10))
+            {
+                Stopwatch watch = Stopwatch.StartNew();
+                Application.Run(new UpdateForm(new List<DownloadList> { download }));
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(10), "the run waited until it was cancelled");
+                Assert.Equal(1, answerer.Answered);
+            }
         }
     }
 }
