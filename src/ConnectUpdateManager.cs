@@ -79,7 +79,6 @@ namespace ActionpointUpdate
                 if (updateElt != null)
                 {
                     // This is an incremental update ...
-                    updateElt = updateElt;
                 }
                 else
                 {
@@ -130,7 +129,7 @@ namespace ActionpointUpdate
                         !url.EndsWith(".rtf", StringComparison.OrdinalIgnoreCase))
                     {
                         WebClient wClient = new WebClient();
-                        wClient.Proxy = (IWebProxy)Interact.WebServices.Helpers.SetupWebProxy();
+                        wClient.Proxy = Interact.WebServices.Helpers.SetupWebProxy();
 
                         string s = wClient.DownloadString(url);
                         using (StringReader sr = new StringReader(s))

@@ -76,8 +76,6 @@ namespace ActionpointUpdate
                 client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(client_DownloadProgressChanged);
                 FastZip fastZip = new FastZip();
 
-                string updateFilesPath = Path.GetTempPath();
-
                 this.progressBar.Invoke(new ThreadUIUpdate(() =>
                 {
                     this.progressBar.Minimum  = 0;
