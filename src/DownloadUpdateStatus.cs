@@ -82,8 +82,8 @@ namespace ActionpointUpdate
                     this.progressBar.Maximum = 100;
                 }));
 
-                string roamingPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
-                string tempPath = Path.Combine(roamingPath, @"Lorvator\UpdatePackagaes\UpdateFiles\");
+                string localAppDataPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
+                string tempPath = Path.Combine(localAppDataPath, @"Lorvator\UpdatePackagaes\UpdateFiles\");
 
                 // clear downloaded digital package files
                 DeleteFilesFromPath(tempPath);
@@ -375,7 +375,7 @@ namespace ActionpointUpdate
 
         private string GetFirmwareFileLanguage(string firmwareName)
         {
-            string langugage = "English";
+            string language = "English";
             // could be <QT|QH>_YY_yy_LANGUAGE or <QT|QH>_MM_mm_RR_rr_REV_DD_dd_YYYY
             string[] filenameParts = firmwareName.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
             if (filenameParts.Length < 3)
@@ -387,7 +387,7 @@ namespace ActionpointUpdate
             if (!Int32.TryParse(s, out tmp))
                 return s;
             else
-                return langugage;
+                return language;
         }
 
         private Version GetFirmwareFileVersion(string firmwareName)
