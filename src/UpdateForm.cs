@@ -226,7 +226,7 @@ namespace ActionpointUpdate
 						{
 
 							int size = 2048;
-							byte[] data = new byte[2048];
+							byte[] data = new byte[size];
 
 							while (true)
 							{
